@@ -724,6 +724,10 @@ namespace Generated {
             return null;
         }
     }
+    
+    internal sealed class StateHolder {
+        internal static System.Collections.Hashtable SharedTable;
+    }
 }
 
 namespace XAMLTreemaps {
