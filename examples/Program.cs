@@ -16,6 +16,7 @@ namespace TreemapExample
 			XPathNodeIterator oNodes = oNav.Select(xPath);
 			DataSet ds = new DataSet();
 			DataTable dtRows = new DataTable();
+			dtRows.Locale = System.Globalization.CultureInfo.InvariantCulture;
 			dtRows.Columns.Add("id", typeof(System.String));
 			dtRows.Columns.Add("name", typeof(System.String));
 			dtRows.Columns.Add("size", typeof(System.Single));

@@ -149,7 +149,7 @@ namespace Treemap
 			int end = 0;
 			
 			bool vert = DrawVert(tmp_dWidth, tmp_dHeight);
-			float ratio = 999;
+			float ratio = float.PositiveInfinity;
 			
 			while (true)
 			{
@@ -178,7 +178,7 @@ namespace Treemap
 						vert = DrawVert(tmp_dWidth, tmp_dHeight);
 						start = end;
 						end = start;
-						ratio = 999;
+						ratio = float.PositiveInfinity;
 						break;
 					}
 					for(int i=start; i <= end; i++)

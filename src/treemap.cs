@@ -318,12 +318,13 @@ namespace XAMLTreemaps
 			double oLowest = double.MaxValue;
 			DataSet ds = new DataSet();
 			DataTable dtRows = new DataTable();
+			dtRows.Locale = System.Globalization.CultureInfo.InvariantCulture;
 			dtRows.Columns.Add("id", typeof(System.String));
 			dtRows.Columns.Add("name", typeof(System.String));
 			dtRows.Columns.Add("size", typeof(System.Single));
 			dtRows.Columns.Add("change", typeof(System.Single));
 			while (oNodes.MoveNext()) {
-				double oChange = double.Parse(oNodes.Current.GetAttribute("Change", oNav.NamespaceURI));
+				double oChange = double.Parse(oNodes.Current.GetAttribute("Change", oNav.NamespaceURI), System.Globalization.CultureInfo.InvariantCulture);
 				if (oChange > oHighest) {
 					textHighest.TextRange.Text = "Highest: " + oNodes.Current.GetAttribute("Name", oNav.NamespaceURI) + " (" + oChange + ")";
 					oHighest = oChange;

@@ -1,4 +1,8 @@
+using System;
 using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Threading.Tasks;
 using System.Xml.XPath;
 using Xunit;
 
@@ -67,6 +71,18 @@ namespace TreemapTests
 			}
 		}
 
+		// a tile too thin for a strip of its own (ratio past 999) still gets one: the layout ends
+		[Fact]
+		public void GivesATinyLastTileItsOwnStrip()
+		{
+			Task<DataTable> map = Task.Run(() => Map(400, 300, 0, new float[] { 1000, 0.5f }, new float[] { 0, 0 }));
+			Assert.True(map.Wait(10000), "CalcMap did not end");
+			DataRow tiny = map.Result.Rows[1];
+			Assert.Equal(399.8f, (float)tiny["x"], 0.01f);
+			Assert.Equal(0.2f, (float)tiny["width"], 0.01f);
+			Assert.Equal(300f, (float)tiny["height"], 0.1f);
+		}
+
 		[Fact]
 		public void ColoursGainsGreenAndLossesRedClampedAtChangeLimit()
 		{
@@ -107,6 +123,34 @@ namespace TreemapTests
 				}
 			}
 			Assert.Equal(0, oNav.Select("/*/*[not(starts-with(@Id, 'I')) or not(*)] | /*/*//*[starts-with(@Id, 'I')]").Count);
+		}
+
+		// the README's example reads the file's numbers alike whatever the machine's culture (printed here in the invariant one)
+		[Fact]
+		public void ExampleLaysOutTheDataFileTheSameUnderACommaDecimalCulture()
+		{
+			string invariant = RunExample(CultureInfo.InvariantCulture);
+			Assert.Contains("I2\tFinancials\tx 0\ty 220.22\twidth 318.55\theight 179.78", invariant);
+			Assert.Equal(invariant, RunExample(new CultureInfo("de-DE")));
+		}
+
+		private static string RunExample(CultureInfo culture)
+		{
+			CultureInfo saved = CultureInfo.CurrentCulture;
+			TextWriter savedOut = Console.Out;
+			StringWriter output = new StringWriter(CultureInfo.InvariantCulture);
+			try
+			{
+				CultureInfo.CurrentCulture = culture;
+				Console.SetOut(output);
+				TreemapExample.Program.Main(new string[] { "YahooData.xml" });
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = saved;
+				Console.SetOut(savedOut);
+			}
+			return output.ToString();
 		}
 	}
 }
