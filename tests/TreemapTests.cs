@@ -73,11 +73,11 @@ namespace TreemapTests
 
 		// a tile too thin for a strip of its own (ratio past 999) still gets one: the layout ends
 		[Fact]
-		public void GivesATinyLastTileItsOwnStrip()
+		public async Task GivesATinyLastTileItsOwnStrip()
 		{
 			Task<DataTable> map = Task.Run(() => Map(400, 300, 0, new float[] { 1000, 0.5f }, new float[] { 0, 0 }));
-			Assert.True(map.Wait(10000), "CalcMap did not end");
-			DataRow tiny = map.Result.Rows[1];
+			Assert.Same(map, await Task.WhenAny(map, Task.Delay(10000)));
+			DataRow tiny = (await map).Rows[1];
 			Assert.Equal(399.8f, (float)tiny["x"], 0.01f);
 			Assert.Equal(0.2f, (float)tiny["width"], 0.01f);
 			Assert.Equal(300f, (float)tiny["height"], 0.1f);
