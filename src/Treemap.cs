@@ -184,7 +184,7 @@ namespace Treemap
 					for(int i=start; i <= end; i++)
 					{
 						tbl.Rows[i]["width"] = tbl.Rows[i]["widthTmp"];
-						tbl.Rows[i]["height"] = tbl.Rows[i]["HeightTmp"];
+						tbl.Rows[i]["height"] = tbl.Rows[i]["heightTmp"];
 					}
 					ratio = _ratio;
 				}
