@@ -105,7 +105,6 @@ namespace Treemap
 			tmp_dHeight = height;
 			
 			double dMap = 0;
-			double dChange = 0;
 			double dTotalMoney = 0;
 			
 			DataTable tbl = returnDs.Tables[0];
@@ -120,8 +119,6 @@ namespace Treemap
 			
 			for (y = 0; y < tbl.Rows.Count; y++)
 			{
-				dChange += (float)tbl.Rows[y]["change"];
-				
 				tbl.Rows[y]["sizeTmp"] = dMap * (float)tbl.Rows[y]["sizeTmp"];
 				tbl.Rows[y]["changeTmp"] = (255 / changeLimit * (float)tbl.Rows[y]["changeTmp"]);
 				
