@@ -108,37 +108,33 @@ namespace Treemap
 			double dTotalMoney = 0;
 			
 			DataTable tbl = returnDs.Tables[0];
-			int n;
-			
-			for (n = 0; n < tbl.Rows.Count; n++)
-				dTotalMoney += (float)tbl.Rows[n]["sizeTmp"];
+			for (int i = 0; i < tbl.Rows.Count; i++)
+				dTotalMoney += (float)tbl.Rows[i]["sizeTmp"];
 			
 			dMap = (width * height) / dTotalMoney / 100;
 			
-			int y;
-			
-			for (y = 0; y < tbl.Rows.Count; y++)
+			for (int i = 0; i < tbl.Rows.Count; i++)
 			{
-				tbl.Rows[y]["sizeTmp"] = dMap * (float)tbl.Rows[y]["sizeTmp"];
-				tbl.Rows[y]["changeTmp"] = (255 / changeLimit * (float)tbl.Rows[y]["changeTmp"]);
+				tbl.Rows[i]["sizeTmp"] = dMap * (float)tbl.Rows[i]["sizeTmp"];
+				tbl.Rows[i]["changeTmp"] = (255 / changeLimit * (float)tbl.Rows[i]["changeTmp"]);
 				
-				if ((float)tbl.Rows[y]["changeTmp"] > 255)
-					tbl.Rows[y]["changeTmp"] = 255;
-				else if ((float)tbl.Rows[y]["changeTmp"] < -255)
-					tbl.Rows[y]["changeTmp"] = -255;
+				if ((float)tbl.Rows[i]["changeTmp"] > 255)
+					tbl.Rows[i]["changeTmp"] = 255;
+				else if ((float)tbl.Rows[i]["changeTmp"] < -255)
+					tbl.Rows[i]["changeTmp"] = -255;
 				
-				if ((float)tbl.Rows[y]["changeTmp"] >= 0)
+				if ((float)tbl.Rows[i]["changeTmp"] >= 0)
 				{
-					tbl.Rows[y]["r"] = 0;
-					tbl.Rows[y]["g"] = (int)(float)tbl.Rows[y]["changeTmp"];
-					tbl.Rows[y]["b"] = 0;
-					tbl.Rows[y]["htmlColour"] = ColorTranslator.ToHtml(Color.FromArgb(0, (int)(float)tbl.Rows[y]["changeTmp"], 0));
+					tbl.Rows[i]["r"] = 0;
+					tbl.Rows[i]["g"] = (int)(float)tbl.Rows[i]["changeTmp"];
+					tbl.Rows[i]["b"] = 0;
+					tbl.Rows[i]["htmlColour"] = ColorTranslator.ToHtml(Color.FromArgb(0, (int)(float)tbl.Rows[i]["changeTmp"], 0));
 				} else
 				{
-					tbl.Rows[y]["r"] = (int)Math.Abs((float)tbl.Rows[y]["changeTmp"]);
-					tbl.Rows[y]["g"] = 0;
-					tbl.Rows[y]["b"] = 0;
-					tbl.Rows[y]["htmlColour"] = ColorTranslator.ToHtml(Color.FromArgb((int)Math.Abs((float)tbl.Rows[y]["changeTmp"]), 0, 0));
+					tbl.Rows[i]["r"] = (int)Math.Abs((float)tbl.Rows[i]["changeTmp"]);
+					tbl.Rows[i]["g"] = 0;
+					tbl.Rows[i]["b"] = 0;
+					tbl.Rows[i]["htmlColour"] = ColorTranslator.ToHtml(Color.FromArgb((int)Math.Abs((float)tbl.Rows[i]["changeTmp"]), 0, 0));
 				}
 			}
 			
