@@ -34,8 +34,8 @@ namespace Treemap
 		}
 
 		private double changeLimit = 4;
-		private float tmp_dWidth;
-		private float tmp_dHeight;
+		private float remainingWidth;
+		private float remainingHeight;
 		private float offsetX = 0;
 		private float offsetY = 0;
 
@@ -101,8 +101,8 @@ namespace Treemap
 		{
 			CopyValues();
 			
-			tmp_dWidth = width;
-			tmp_dHeight = height;
+			remainingWidth = width;
+			remainingHeight = height;
 			
 			double dMap = 0;
 			double dTotalMoney = 0;
@@ -141,7 +141,7 @@ namespace Treemap
 			int start = 0;
 			int end = 0;
 			
-			bool vert = DrawVert(tmp_dWidth, tmp_dHeight);
+			bool vert = DrawVert(remainingWidth, remainingHeight);
 			float ratio = float.PositiveInfinity;
 			
 			while (true)
@@ -166,9 +166,9 @@ namespace Treemap
 							offsetX += (float)tbl.Rows[start]["width"];
 						else
 							offsetY += (float)tbl.Rows[start]["height"];
-						tmp_dWidth = width - offsetX;
-						tmp_dHeight = height - offsetY;
-						vert = DrawVert(tmp_dWidth, tmp_dHeight);
+						remainingWidth = width - offsetX;
+						remainingHeight = height - offsetY;
+						vert = DrawVert(remainingWidth, remainingHeight);
 						start = end;
 						end = start;
 						ratio = float.PositiveInfinity;
@@ -208,13 +208,13 @@ namespace Treemap
 
 			if(vert)
 			{
-				_width = sum / tmp_dHeight * 100;
-				_height = tmp_dHeight;
+				_width = sum / remainingHeight * 100;
+				_height = remainingHeight;
 			}
 			else
 			{
-				_height = sum / tmp_dWidth * 100;
-				_width = tmp_dWidth;
+				_height = sum / remainingWidth * 100;
+				_width = remainingWidth;
 			}
 			for(int i=start; i <= end; i++)
 			{
