@@ -333,12 +333,12 @@ namespace XAMLTreemaps
 					textLowest.TextRange.Text = "Lowest: " + oNodes.Current.GetAttribute("Name", oNav.NamespaceURI) + " (" + oChange + ")";
 					oLowest = oChange;
 				}
-				DataRow newCustomersRow = dtRows.NewRow();
-				newCustomersRow["id"] = oNodes.Current.GetAttribute("Id", oNav.NamespaceURI);
-				newCustomersRow["name"] = oNodes.Current.GetAttribute("Name", oNav.NamespaceURI);
-				newCustomersRow["size"] = oNodes.Current.GetAttribute("Size", oNav.NamespaceURI);
-				newCustomersRow["change"] = oNodes.Current.GetAttribute("Change", oNav.NamespaceURI);
-				dtRows.Rows.Add(newCustomersRow);
+				DataRow dr = dtRows.NewRow();
+				dr["id"] = oNodes.Current.GetAttribute("Id", oNav.NamespaceURI);
+				dr["name"] = oNodes.Current.GetAttribute("Name", oNav.NamespaceURI);
+				dr["size"] = oNodes.Current.GetAttribute("Size", oNav.NamespaceURI);
+				dr["change"] = oNodes.Current.GetAttribute("Change", oNav.NamespaceURI);
+				dtRows.Rows.Add(dr);
 				textOverview.TextRange.Text = oNodes.Current.Name + " Overview";
 			}
 			ds.Tables.Add(dtRows);
