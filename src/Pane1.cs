@@ -41,14 +41,13 @@ namespace XAMLTreemaps
 			}
 		}
 		private void _InitializeThis() {
-			FlowPanel pane5 = this;
-			((MSAvalon.Windows.Serialization.ILoaded)pane5).DeferLoad();
-			pane5.Loaded += new EventHandler(PaneLoaded);
+			((MSAvalon.Windows.Serialization.ILoaded)this).DeferLoad();
+			Loaded += new EventHandler(PaneLoaded);
 			DockPanel pane6 = new DockPanel();
 			((MSAvalon.Windows.Serialization.ILoaded)pane6).DeferLoad();
 			pane6.Width = new MSAvalon.Windows.Length(100, MSAvalon.Windows.UnitType.Percent);
 			pane6.Height = new MSAvalon.Windows.Length(100, MSAvalon.Windows.UnitType.Percent);
-			((MSAvalon.Windows.Serialization.IAddChild)pane5).AddChild(pane6);
+			((MSAvalon.Windows.Serialization.IAddChild)this).AddChild(pane6);
 			Canvas pane7 = new Canvas();
 			((MSAvalon.Windows.Serialization.ILoaded)pane7).DeferLoad();
 			DockPanel.SetDock(pane7, Dock.Left);
@@ -256,7 +255,7 @@ namespace XAMLTreemaps
 			((MSAvalon.Windows.Serialization.ILoaded)pane9).EndDeferLoad();
 			((MSAvalon.Windows.Serialization.ILoaded)pane8).EndDeferLoad();
 			((MSAvalon.Windows.Serialization.ILoaded)pane6).EndDeferLoad();
-			((MSAvalon.Windows.Serialization.ILoaded)pane5).EndDeferLoad();
+			((MSAvalon.Windows.Serialization.ILoaded)this).EndDeferLoad();
 		}
 		private void PaneLoaded(object sender, EventArgs e) {
 		}
