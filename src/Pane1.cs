@@ -298,7 +298,7 @@ namespace XAMLTreemaps
 				((MSAvalon.Windows.Serialization.IAddChild)oText).AddText(ds.Tables[0].Rows[i]["name"].ToString());
 				oText.MouseEnter += new MouseEventHandler(HighlightBorder);
 				oText.MouseLeave += new MouseEventHandler(HighlightBorder);
-				oText.MouseLeftButtonUp += new MouseButtonEventHandler(MouseLeftButtonUp);
+				oText.MouseLeftButtonUp += new MouseButtonEventHandler(DrillDown);
 				((MSAvalon.Windows.Serialization.IAddChild)oBorder).AddChild(oText);
 				oMainCanvas.Children.Add(oBorder);
 			}
@@ -372,7 +372,7 @@ namespace XAMLTreemaps
 				oBorder.BorderBrush = new MSAvalon.Windows.Media.SolidColorBrush(Colors.White);
 		}
 
-		private void MouseLeftButtonUp(object sender, MSAvalon.Windows.Input.MouseButtonEventArgs e) {
+		private void DrillDown(object sender, MSAvalon.Windows.Input.MouseButtonEventArgs e) {
 			string id = ((Text) sender).ID;
 			if (id.StartsWith("I"))
 				currXPath = "/*/*[@Id='" + id + "']/*";
